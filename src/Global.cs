@@ -75,7 +75,7 @@ namespace 药品资质备案信息采集
             using (SqliteTransaction tran = m_conn.BeginTransaction())
             {
                 Command(Replace(sTable, fields.Concat(new[] { "ID" }).ToArray()), sheet, sId, iType).ExecuteNonQuery();
-                sId = Command("SELECT last_insert_rowid()", sheet, sId, iType).ExecuteScalar().ToString();
+                sId = new SqliteCommand("SELECT last_insert_rowid()", m_conn).ExecuteScalar().ToString();
                 Command(Replace(sDrugTable, drugFields), sheet, sId, iType).ExecuteNonQuery();
                 tran.Commit();
             }
