@@ -12,8 +12,8 @@ namespace 药品资质备案信息采集
         {
             fpSpread1 = new FpSpread { ColumnCount = 9, RowCount = 8, Size = new Size(945, 203) };
             SheetView sheet = fpSpread1_Sheet1 = fpSpread1.ActiveSheet;
-            for (int i = 0; i < 72; i++)
-                sheet.Cells.Get(i / 9, i % 9).Locked = true;
+            foreach (Cell cel in Global.AllCells(sheet))
+                cel.Locked = true;
             sheet.Cells.Get(0, 0).Text = "说明：白色为填写项，商品名称、价格等可不填";
             sheet.Cells.Get(0, 8).Text = "说明";
             sheet.Cells.Get(1, 8).Text = "本行由药品目录带入";

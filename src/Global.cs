@@ -22,7 +22,7 @@ namespace 药品资质备案信息采集
             new SqliteCommand(File.ReadAllText(sDir + "schema.sql"), m_conn).ExecuteNonQuery();
         }
 
-        private static Cell[] AllCells(SheetView sheet)
+        public static Cell[] AllCells(SheetView sheet)
         {
             return Enumerable.Range(0, sheet.RowCount * sheet.ColumnCount).Select(i => sheet.Cells.Get(i / sheet.ColumnCount, i % sheet.ColumnCount)).ToArray();
         }
